@@ -69,7 +69,6 @@ public class CPlayer : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.M))
             {
                 m_FireDown = true;
-                if (m_BulletNub > 0) { m_BulletNub++; }
                 m_Reset = 1;
                 m_Atk = true;
                 m_animator.Play("Character_Auto_SingleShot");
@@ -289,7 +288,6 @@ public class CPlayer : MonoBehaviour
     public void StartFire()
     {
         m_FireDown = true;
-        if (m_BulletNub > 0) { m_BulletNub++; }
         m_Reset = 1;
         m_Atk = true;
         m_animator.Play("Character_Auto_SingleShot");

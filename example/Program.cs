@@ -149,7 +149,7 @@ public static class Program
     static void Show()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
-        foreach (var g in Engine.Objects.Where(g => g.activeInHierarchy))
+        foreach (var g in Engine.Active)
         {
             var line = $"  {g.name} {g.transform.position} yaw {g.transform.eulerAngles.y:0.#}";
             foreach (var component in g.GetComponents<Component>().Where(c => c is not Collider))

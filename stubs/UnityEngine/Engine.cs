@@ -29,6 +29,9 @@ namespace UnityEngine
         /// <summary>The live objects of the loaded scene; prefabs are not in it.</summary>
         public static List<GameObject> Objects => all.Where(g => !g.transform.root.gameObject.prefab).ToList();
 
+        /// <summary>The scene's objects that are active, with their parents.</summary>
+        public static List<GameObject> Active => Objects.Where(g => g.activeInHierarchy).ToList();
+
         public static void Log(string line) => Console.Error.WriteLine(line);
 
         /// <summary>One frame: input, contacts, the on-screen buttons, Start and Update,
@@ -39,7 +42,7 @@ namespace UnityEngine
             Input.last = Input.now;
             Input.now = new HashSet<KeyCode>(held);
             Contacts();
-            var live = Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+            var live = Active.SelectMany(g => g.components).ToList();
             foreach (var script in live.OfType<MonoBehaviour>().Where(s => !s.started))
             {
                 script.started = true;
@@ -47,17 +50,16 @@ namespace UnityEngine
             }
             Guard(buttons, "button");
             foreach (var script in live.OfType<MonoBehaviour>())
-                if (script)
-                    Send(script, "Update");
-            foreach (var component in live.Where(c => c))
+                Send(script, "Update");
+            foreach (var component in live)
             {
                 (component as Animator)?.Tick();
                 (component as NavMeshAgent)?.Tick();
             }
             foreach (var routine in routines.ToList())
-                if (routines.Contains(routine) && Time.time + 0.001f >= routine.at)
+                if (routines.Contains(routine) && Due(routine.at))
                     Step(routine);
-            foreach (var entry in doomed.Where(d => Time.time + 0.001f >= d.at).ToList())
+            foreach (var entry in doomed.Where(d => Due(d.at)).ToList())
             {
                 doomed.Remove(entry);
                 if (entry.target is GameObject g && g)
@@ -96,6 +98,8 @@ namespace UnityEngine
             }
         }
 
+        static bool Due(float at) => Time.time + 0.001f >= at;
+
         internal static void Destroy(Object target, float seconds) => doomed.Add((target, Time.time + seconds));
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)
@@ -129,7 +133,7 @@ namespace UnityEngine
 
         static void Contacts()
         {
-            var colliders = Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).ToList();
+            var colliders = Active.SelectMany(g => g.GetComponents<Collider>()).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -159,8 +163,7 @@ namespace UnityEngine
         static void Message(Collider to, string message, object argument)
         {
             foreach (var script in to.gameObject.GetComponents<MonoBehaviour>())
-                if (script)
-                    Send(script, message, argument);
+                Send(script, message, argument);
         }
 
         /// <summary>Calls a message by name, private or public, as Unity does.</summary>

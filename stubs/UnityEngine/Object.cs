@@ -53,7 +53,7 @@ namespace UnityEngine
         }
 
         public static Object FindObjectOfType(System.Type type) =>
-            Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+            Engine.Active.SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     }

@@ -3,9 +3,9 @@ using UnityEngine;
 public class CBullet : MonoBehaviour
 {
     static CBullet m_Zd;
-    public int m_Pow = 20;
+    public static int m_Pow = 20;
     /// <summary>
-    /// Points to the most recently awoken bullet; CGun writes damage through it every frame.
+    /// Points to the most recently awoken bullet.
     /// </summary>
     public static CBullet Instance { get { return m_Zd; } }
     private void Awake()

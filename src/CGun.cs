@@ -18,12 +18,12 @@ public class CGun : MonoBehaviour
         // The active gun's damage and fire interval are reapplied every frame.
         if (m_cut)
         {
-            CBullet.Instance.m_Pow = 20;
+            CBullet.m_Pow = 20;
             CPlayer.Instance.m_BulletSpeed = 0.3f;
         }
         else
         {
-            CBullet.Instance.m_Pow = 40;
+            CBullet.m_Pow = 40;
             // Second gun does double damage with half the wait between shots, 0.15 s against 0.3
             // s.
             CPlayer.Instance.m_BulletSpeed = 0.15f;

@@ -271,7 +271,7 @@ public class CPlayer : MonoBehaviour
                 if (m_BulletNub > 0)
                 {
                     m_BulletNub--;
-                    AudioSource.PlayClipAtPoint(AC, m_Gunt.transform.localPosition);
+                    AudioSource.PlayClipAtPoint(AC, m_Gunt.transform.position);
                     GameObject m_zd = Instantiate(m_Bullet, m_Muzzle.transform.position, m_Muzzle.transform.rotation);
                     // A bullet that hits nothing is removed after 15 seconds.
                     Destroy(m_zd, 15);

@@ -130,8 +130,7 @@ public class CPlayerCollision : MonoBehaviour
                         _can.m_isPickingUp = true;
                     }
                 }
-
-                if (_can.m_PropName == "SA_Item_RoadFlareBundle")
+                else if (_can.m_PropName == "SA_Item_RoadFlareBundle")
                 {
                     var _valu = col.transform.GetComponent<CBoardValue>();
                     if (_can.m_isPickingUp == false && _valu.m_IsUsed == false)

@@ -25,6 +25,7 @@ public class CZomble : MonoBehaviour
         if(m_ZombleHP <= 0)
         {
             m_animation.Play("Death_01");
+            agent.isStopped = true;
             Destroy(transform.gameObject,3f);
         }
         else

@@ -157,12 +157,14 @@ public class JobTests
         Play("CGun.Cut");
         Assert.False(gun.m_gun_1.activeSelf);
         Assert.True(gun.m_gun_2.activeSelf);
+        var zombie = Find<CZomble>();
+        zombie.transform.position = new Vector3(0, 0, 1.2f); // at the muzzle: each bullet hits on its first frame
         Play("M", "30");
         Assert.Equal(0.15f, player.m_BulletSpeed);
-        Assert.All(Named("Bullet"), b => Assert.Equal(40, b.GetComponent<CBullet>().m_Pow));
+        Assert.Equal(100 - 4 * 40, zombie.m_ZombleHP);
         Play("CGun.Cut");
         Assert.Equal(0.3f, player.m_BulletSpeed);
-        Assert.Equal(20, CBullet.Instance.m_Pow);
+        Assert.Equal(20, CBullet.m_Pow);
     }
 
     [Fact]

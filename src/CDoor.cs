@@ -45,17 +45,17 @@ public class CDoor : MonoBehaviour
             // m_Nub of 1 opens by +90 degrees about the vertical axis through m_RotatePoint; any
             // other value opens the other way.
             if(m_Nub == 1)
-            transform.RotateAround(m_RotatePoint.transform.position, new Vector3(0, 1, 0), 90);
+            transform.RotateAround(m_RotatePoint.transform.position, Vector3.up, 90);
             else
-            transform.RotateAround(m_RotatePoint.transform.position, new Vector3(0, 1, 0), -90);
+            transform.RotateAround(m_RotatePoint.transform.position, Vector3.up, -90);
         }
         else if (!m_DoorState)
         {
             // Closing applies the opposite of the opening rotation.
             if (m_Nub == 1)
-            transform.RotateAround(m_RotatePoint.transform.position, new Vector3(0, 1, 0), -90);
+            transform.RotateAround(m_RotatePoint.transform.position, Vector3.up, -90);
             else
-            transform.RotateAround(m_RotatePoint.transform.position, new Vector3(0, 1, 0), 90);
+            transform.RotateAround(m_RotatePoint.transform.position, Vector3.up, 90);
         }
     }
 }

@@ -94,7 +94,7 @@ public class CPlayerCollision : MonoBehaviour
                             {
                                 _valu.m_IsUsed = true;
                                 _can.transform.SetParent(col.transform);
-                                _can.transform.localPosition = new Vector3(0, 0, 0);
+                                _can.transform.localPosition = Vector3.zero;
                                 _can.m_isPickingUp = false;
                                 CDoor _door = col.GetComponent<CDoor>();
                                 _door.m_Hp += _valu.m_HpUp;
@@ -126,7 +126,7 @@ public class CPlayerCollision : MonoBehaviour
                     if (_can.m_isPickingUp == false && _valu.m_IsUsed == false)
                     {
                         col.transform.SetParent(Hand_Left_jnt.transform);
-                        col.transform.localPosition = new Vector3(0, 0, 0);
+                        col.transform.localPosition = Vector3.zero;
                         _can.m_isPickingUp = true;
                     }
                 }
@@ -136,7 +136,7 @@ public class CPlayerCollision : MonoBehaviour
                     if (_can.m_isPickingUp == false && _valu.m_IsUsed == false)
                     {
                         col.transform.SetParent(Hand_Left_jnt.transform);
-                        col.transform.localPosition = new Vector3(0, 0, 0);
+                        col.transform.localPosition = Vector3.zero;
                         _can.m_isPickingUp = true;
                     }
                 }
@@ -145,7 +145,7 @@ public class CPlayerCollision : MonoBehaviour
                     if (_can.m_isPickingUp == false)
                     {
                         col.transform.SetParent(Hand_Left_jnt.transform);
-                        col.transform.localPosition = new Vector3(0, 0, 0);
+                        col.transform.localPosition = Vector3.zero;
                         _can.m_isPickingUp = true;
                     }
                 }

@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class CBullet : MonoBehaviour
 {
-    static CBullet m_Zd;
+    static CBullet m_bullet;
     public static int m_Pow = 20;
     /// <summary>
     /// Points to the most recently awoken bullet.
     /// </summary>
-    public static CBullet Instance { get { return m_Zd; } }
+    public static CBullet Instance { get { return m_bullet; } }
     private void Awake()
     {
-        m_Zd = this;
+        m_bullet = this;
     }
     // Start is called before the first frame update
     void Start()
@@ -25,12 +25,12 @@ public class CBullet : MonoBehaviour
         transform.Translate(Vector3.forward * Time.deltaTime * 10);
         print(m_Pow);
     }
-    public void OnCollisionEnter(Collision Enter)
+    public void OnCollisionEnter(Collision col)
     {
-        if (Enter.transform.tag == "Monster")
+        if (col.transform.tag == "Monster")
         {
             // Assumes every Monster-tagged collider carries a CZomble component.
-            Enter.transform.GetComponent<CZomble>().m_ZombleHP -= m_Pow;
+            col.transform.GetComponent<CZomble>().m_ZombleHP -= m_Pow;
             Destroy(transform.gameObject);
         }
     }

@@ -23,14 +23,13 @@ public class CDoor : MonoBehaviour
             for (int i = transform.childCount - 1; i >= 0; i--)
             {
                 GameObject RemoveObject = transform.GetChild(i).gameObject;
-                // This local hides the int field of the same name for the rest of the loop.
-                CBoardValue m_Nub = RemoveObject.GetComponent<CBoardValue>();
-                if(m_Nub != null)
+                CBoardValue board = RemoveObject.GetComponent<CBoardValue>();
+                if(board != null)
                 {
                     // Unparenting removes the child at once, while Destroy only takes effect at
                     // frame end.
-                    m_Nub.transform.SetParent(null);
-                    m_Nub.m_IsUsed = false;
+                    board.transform.SetParent(null);
+                    board.m_IsUsed = false;
                     Destroy(RemoveObject);
                 }
             }

@@ -4,7 +4,7 @@ public class CGun : MonoBehaviour
 {
     public GameObject m_gun_1;
     public GameObject m_gun_2;
-    bool m_cut = true;
+    bool m_isGun1 = true;
     public AudioClip AC;
     // Start is called before the first frame update
     void Start()
@@ -16,7 +16,7 @@ public class CGun : MonoBehaviour
     void Update()
     {
         // The active gun's damage and fire interval are reapplied every frame.
-        if (m_cut)
+        if (m_isGun1)
         {
             CBullet.m_Pow = 20;
             CPlayer.Instance.m_BulletSpeed = 0.3f;
@@ -34,8 +34,8 @@ public class CGun : MonoBehaviour
     /// </summary>
     public void Cut()
     {
-        m_cut = !m_cut;
-        m_gun_1.SetActive(m_cut);
-        m_gun_2.SetActive(!m_cut);
+        m_isGun1 = !m_isGun1;
+        m_gun_1.SetActive(m_isGun1);
+        m_gun_2.SetActive(!m_isGun1);
     }
 }

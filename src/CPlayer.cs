@@ -272,9 +272,9 @@ public class CPlayer : MonoBehaviour
                 {
                     m_BulletNub--;
                     AudioSource.PlayClipAtPoint(AC, m_Gunt.transform.position);
-                    GameObject m_zd = Instantiate(m_Bullet, m_Muzzle.transform.position, m_Muzzle.transform.rotation);
+                    GameObject bullet = Instantiate(m_Bullet, m_Muzzle.transform.position, m_Muzzle.transform.rotation);
                     // A bullet that hits nothing is removed after 15 seconds.
-                    Destroy(m_zd, 15);
+                    Destroy(bullet, 15);
                     yield return new WaitForSeconds(m_BulletSpeed);
                 }
                 else

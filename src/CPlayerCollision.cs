@@ -4,8 +4,8 @@ public class CPlayerCollision : MonoBehaviour
 {
     private static CPlayerCollision m_player;
     public GameObject Hand_Left_jnt;
-    bool m_YnDown = false;
-    bool m_YnDownJ = false;
+    bool m_LDown = false;
+    bool m_JDown = false;
     public static CPlayerCollision Instance
     {
         get
@@ -43,22 +43,22 @@ public class CPlayerCollision : MonoBehaviour
 
         if(Input.GetKeyDown(KeyCode.L))
         {
-            m_YnDown = true;
+            m_LDown = true;
         }
         if(Input.GetKeyDown(KeyCode.J))
         {
-            m_YnDownJ = true;
+            m_JDown = true;
         }
     }
 
     private void OnTriggerStay(Collider col)
     {
-        if(m_YnDown)
+        if(m_LDown)
         {
 
             if (col.transform.tag == "Door")
             {
-                m_YnDown = false;
+                m_LDown = false;
                 CDoor door = col.transform.GetComponent<CDoor>();
                 door.ChangeDoor(!door.m_DoorState);
                 if (door.m_Hp <= 0)
@@ -69,18 +69,18 @@ public class CPlayerCollision : MonoBehaviour
 
             if(col.transform.GetComponent<CAddBullet>())
             {
-                m_YnDown = false;
+                m_LDown = false;
                 CAddBullet bul = col.transform.GetComponent<CAddBullet>();
                 CPlayer.Instance.m_BulletNub += bul.m_add;
                 Destroy(bul.transform.gameObject);
             }
         }
 
-        if(m_YnDownJ)
+        if(m_JDown)
         {
             if(col.transform.tag == "Door")
             {
-                m_YnDownJ = false;
+                m_JDown = false;
                 foreach (Transform child in Hand_Left_jnt.transform)
                 {
                     CanUse _can = child.GetComponent<CanUse>();
@@ -89,15 +89,15 @@ public class CPlayerCollision : MonoBehaviour
                     {
                         if (_can.m_PropName == "Board")
                         {
-                            var _valu = _can.transform.GetComponent<CBoardValue>();
-                            if(_valu.m_IsUsed == false)
+                            var _boardValue = _can.transform.GetComponent<CBoardValue>();
+                            if(_boardValue.m_IsUsed == false)
                             {
-                                _valu.m_IsUsed = true;
+                                _boardValue.m_IsUsed = true;
                                 _can.transform.SetParent(col.transform);
                                 _can.transform.localPosition = Vector3.zero;
                                 _can.m_isPickingUp = false;
                                 CDoor _door = col.GetComponent<CDoor>();
-                                _door.m_Hp += _valu.m_HpUp;
+                                _door.m_Hp += _boardValue.m_HpUp;
                             }
                         }
                     }
@@ -106,24 +106,24 @@ public class CPlayerCollision : MonoBehaviour
 
             if (col.transform.GetComponent<CanFind>())
             {
-                m_YnDownJ = false;
+                m_JDown = false;
                 CanFind _find = col.transform.GetComponent<CanFind>();
-                var _go = _find.Check();
-                if (_go != null)
+                var _prop = _find.Check();
+                if (_prop != null)
                 {
-                    var _g = Instantiate(_go);
-                    _g.transform.position = CPlayer.Instance.transform.position;
-                    _g.transform.rotation = Quaternion.identity;
+                    var _dropped = Instantiate(_prop);
+                    _dropped.transform.position = CPlayer.Instance.transform.position;
+                    _dropped.transform.rotation = Quaternion.identity;
                 }
             }
             else if (col.transform.GetComponent<CanUse>())
             {
-                m_YnDownJ = false;
+                m_JDown = false;
                 CanUse _can = col.transform.GetComponent<CanUse>();
                 if (_can.m_PropName == "Board")
                 {
-                    var _valu = col.transform.GetComponent<CBoardValue>();
-                    if (_can.m_isPickingUp == false && _valu.m_IsUsed == false)
+                    var _boardValue = col.transform.GetComponent<CBoardValue>();
+                    if (_can.m_isPickingUp == false && _boardValue.m_IsUsed == false)
                     {
                         col.transform.SetParent(Hand_Left_jnt.transform);
                         col.transform.localPosition = Vector3.zero;
@@ -132,8 +132,8 @@ public class CPlayerCollision : MonoBehaviour
                 }
                 else if (_can.m_PropName == "SA_Item_RoadFlareBundle")
                 {
-                    var _valu = col.transform.GetComponent<CBoardValue>();
-                    if (_can.m_isPickingUp == false && _valu.m_IsUsed == false)
+                    var _boardValue = col.transform.GetComponent<CBoardValue>();
+                    if (_can.m_isPickingUp == false && _boardValue.m_IsUsed == false)
                     {
                         col.transform.SetParent(Hand_Left_jnt.transform);
                         col.transform.localPosition = Vector3.zero;
@@ -155,11 +155,11 @@ public class CPlayerCollision : MonoBehaviour
 
     public void DownL()
     {
-        m_YnDown = true;
+        m_LDown = true;
     }
 
     public void DownJ()
     {
-        m_YnDownJ = true;
+        m_JDown = true;
     }
 }

@@ -55,8 +55,8 @@ public class CZomble : MonoBehaviour
                 agent.isStopped = true;
             }
             
-            AnimatorStateInfo _currenntState = m_animation.GetCurrentAnimatorStateInfo(0);
-            if (_currenntState.normalizedTime >= 1 && _currenntState.IsName("Zombie_Eating"))
+            AnimatorStateInfo _currentState = m_animation.GetCurrentAnimatorStateInfo(0);
+            if (_currentState.normalizedTime >= 1 && _currentState.IsName("Zombie_Eating"))
             {
                 agent.isStopped = false;
                 m_animation.Play("Zombie_Walk");

@@ -25,9 +25,9 @@ public class CHP : MonoBehaviour
         {
             SceneManager.LoadScene("Win");
         }
-        // Float casts avoid integer division; 50 of 100 health gives 0.5, not 0.
-        m_Hp.value = (float)CPlayer.Instance.m_health / (float)CPlayer.Instance.m_MaxHealth;
-        m_Pow.value = (float)CPlayer.Instance.m_NowRunTime / (float)CPlayer.Instance.m_MaxRunTime;
+        // The float cast avoids integer division; 50 of 100 health gives 0.5, not 0.
+        m_Hp.value = (float)CPlayer.Instance.m_health / CPlayer.Instance.m_MaxHealth;
+        m_Pow.value = (float)CPlayer.Instance.m_NowRunTime / CPlayer.Instance.m_MaxRunTime;
         m_Nub.text = "子弹: " + CPlayer.Instance.m_BulletNub;
         if (!m_Timedie)
         {

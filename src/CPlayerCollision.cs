@@ -33,9 +33,9 @@ public class CPlayerCollision : MonoBehaviour
             {
                 Transform tran = Hand_Left_jnt.transform.GetChild(i);
                 tran.SetParent(null);
-                if(tran.transform.GetComponent<CanUse>())
+                if(tran.GetComponent<CanUse>())
                 {
-                    CanUse can = tran.transform.GetComponent<CanUse>();
+                    CanUse can = tran.GetComponent<CanUse>();
                     can.m_isPickingUp = false;
                 }
             }
@@ -96,8 +96,7 @@ public class CPlayerCollision : MonoBehaviour
                                 _can.transform.SetParent(col.transform);
                                 _can.transform.localPosition = Vector3.zero;
                                 _can.m_isPickingUp = false;
-                                CDoor _door = col.GetComponent<CDoor>();
-                                _door.m_Hp += _boardValue.m_HpUp;
+                                col.GetComponent<CDoor>().m_Hp += _boardValue.m_HpUp;
                             }
                         }
                     }
